@@ -71,7 +71,8 @@ namespace DeepCast
             {
                 _formsService,
                 _mapService,
-                new TwitterService()
+                new TwitterService(),
+                new FireEagleService()
             };
 
             _locationManager.Attach(_formsService);

@@ -23,7 +23,7 @@ namespace DeepCast
         /// </summary>
         static Settings()
         {
-            _settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            _settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             _settingsPath += @"\Settings.xml";
 
             var doc = new XmlDocument();
