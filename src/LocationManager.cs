@@ -63,8 +63,10 @@ namespace DeepCast {
         #endregion
 
         private void Track() {
-            while (_trackingThread == Thread.CurrentThread) {
+            while (true) {
                 Thread.Sleep(Interval);
+                if (_trackingThread != Thread.CurrentThread) { return; }
+
                 GeoLocation location = _gpsProvider.CurrentLocation;
                 if (location == GeoLocation.Empty) {
                     location = _cellTowerProvider.CurrentLocation;
