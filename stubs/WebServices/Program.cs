@@ -44,9 +44,14 @@ namespace DeepCast.Stubs {
         private static Dictionary<string, string> _requestTokens = new Dictionary<string, string>();
         private static HashSet<string> _approvedTokens = new HashSet<string>();
         private static Dictionary<string, string> _accessTokens = new Dictionary<string, string>();
+        // Access tokens outlive a restart, as Fire Eagle's do: each is kept as "token secret" here.
+        private static string _accessTokensFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "access-tokens.txt");
 
         static void Main(string[] args) {
             _dataFolder = args[1];
+            if (File.Exists(_accessTokensFile)) {
+                _accessTokens = File.ReadAllLines(_accessTokensFile).Select(line => line.Split(' ')).ToDictionary(pair => pair[0], pair => pair[1]);
+            }
             TcpListener listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
             listener.Start();
             Console.WriteLine("web services listening on 127.0.0.1:" + args[0]);
@@ -130,6 +135,7 @@ namespace DeepCast.Stubs {
                     _requestTokens.Remove(token);
                     token = Guid.NewGuid().ToString("N");
                     _accessTokens[token] = Guid.NewGuid().ToString("N");
+                    File.AppendAllText(_accessTokensFile, token + " " + _accessTokens[token] + "\n");
                     return reply.Text("oauth_token=" + token + "&oauth_token_secret=" + _accessTokens[token], "access token " + token);
 
                 case "fireeagle.yahooapis.com/api/0.1/update":
