@@ -78,14 +78,8 @@ namespace DeepCast.Services {
             }
 
             WebRequest request = WebRequest.Create(method == "GET" ? uri + "?" + query : uri);
-            request.Method = method;
             if (method == "POST") {
-                byte[] body = Encoding.ASCII.GetBytes(query);
-                request.ContentType = "application/x-www-form-urlencoded";
-                request.ContentLength = body.Length;
-                using (Stream stream = request.GetRequestStream()) {
-                    stream.Write(body, 0, body.Length);
-                }
+                request.Post("application/x-www-form-urlencoded", Encoding.ASCII.GetBytes(query));
             }
             using (WebResponse response = request.GetResponse())
             using (StreamReader reader = new StreamReader(response.GetResponseStream())) {

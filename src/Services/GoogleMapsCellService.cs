@@ -2,6 +2,7 @@ namespace PhoneVoyage.Services {
     using System;
     using System.IO;
     using System.Net;
+    using DeepCast;
     using DeepCast.Location;
 
     /// <summary>
@@ -25,12 +26,7 @@ namespace PhoneVoyage.Services {
             WriteInt(query, 47, -1);
 
             WebRequest request = WebRequest.Create(Mmap_Uri);
-            request.Method = "POST";
-            request.ContentType = "application/binary";
-            request.ContentLength = query.Length;
-            using (Stream stream = request.GetRequestStream()) {
-                stream.Write(query, 0, query.Length);
-            }
+            request.Post("application/binary", query);
 
             using (WebResponse response = request.GetResponse())
             using (BinaryReader reader = new BinaryReader(response.GetResponseStream())) {

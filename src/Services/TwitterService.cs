@@ -1,6 +1,5 @@
 namespace DeepCast.Services {
     using System;
-    using System.IO;
     using System.Net;
     using System.Text;
 
@@ -27,13 +26,8 @@ namespace DeepCast.Services {
             string credentials = Settings.TwitterEmail + ":" + Settings.TwitterPassword;
 
             WebRequest request = WebRequest.Create(Update_Uri);
-            request.Method = "POST";
-            request.ContentType = "application/x-www-form-urlencoded";
             request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials));
-            request.ContentLength = status.Length;
-            using (Stream stream = request.GetRequestStream()) {
-                stream.Write(status, 0, status.Length);
-            }
+            request.Post("application/x-www-form-urlencoded", status);
             request.GetResponse().Close();
         }
     }
