@@ -98,7 +98,7 @@ namespace DeepCast.Stubs {
             }
             string token = form.ContainsKey("oauth_token") ? form["oauth_token"] : "";
             Reply reply = new Reply();
-            if (url.Host == "fireeagle.yahooapis.com" && !SignedByConsumer(headers["method"], url, form)) {
+            if (url.Host == "fireeagle.yahooapis.com" && !SignedByConsumer(headers["method"], url, form, token)) {
                 return reply.Refuse(401, "bad OAuth signature");
             }
 
@@ -183,8 +183,7 @@ namespace DeepCast.Stubs {
         /// Checks the HMAC-SHA1 signature of OAuth 1.0 with the consumer's secret and the secret of
         /// the token that was issued, if any.
         /// </summary>
-        private static bool SignedByConsumer(string method, Uri url, Dictionary<string, string> form) {
-            string token = form.ContainsKey("oauth_token") ? form["oauth_token"] : "";
+        private static bool SignedByConsumer(string method, Uri url, Dictionary<string, string> form, string token) {
             string tokenSecret = _requestTokens.ContainsKey(token) ? _requestTokens[token]
                 : _accessTokens.ContainsKey(token) ? _accessTokens[token] : "";
             string consumer;
