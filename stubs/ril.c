@@ -4,6 +4,10 @@
 #include <stdlib.h>
 #include <stdint.h>
 
+#define E_FAIL ((intptr_t)(int32_t)0x80004005)
+#define RIL_RESULT_OK 1
+#define RIL_RESULT_ERROR 3
+
 typedef void (*RILRESULTCALLBACK)(uint32_t code, intptr_t cmd, const void *data, uint32_t size,
                                   uint32_t param);
 
@@ -15,28 +19,25 @@ static FILE *open_cell_file(void) {
     return path ? fopen(path, "r") : NULL;
 }
 
-/* Fails (nonzero) when there is no cell file to read. */
 intptr_t RIL_Initialize(uint32_t index, RILRESULTCALLBACK result, void *notify,
                         uint32_t classes, uint32_t param, intptr_t *handle) {
-    FILE *file = open_cell_file();
-    if (!file) return 0x80004005;
-    fclose(file);
     result_callback = result;
     callback_param = param;
     *handle = 1;
     return 0;
 }
 
-/* Calls back with a 56-byte RILCELLTOWERINFO: size, params, then mcc, mnc, lac and cell id. */
+/* Fails, with no reply, when there is no cell file; calls back with an error and no data when
+   the file holds no cell, else with a 56-byte RILCELLTOWERINFO: size, params, then mcc, mnc,
+   lac and cell id. */
 intptr_t RIL_GetCellTowerInfo(intptr_t handle) {
     uint32_t info[14] = { sizeof info, 0x0f };
     FILE *file = open_cell_file();
-    if (file) {
-        if (fscanf(file, "%u %u %u %u", &info[2], &info[3], &info[4], &info[5]) != 4)
-            info[2] = info[3] = info[4] = info[5] = 0;
-        fclose(file);
-    }
-    result_callback(0, 1, info, sizeof info, callback_param);
+    if (!file) return E_FAIL;
+    int read = fscanf(file, "%u %u %u %u", &info[2], &info[3], &info[4], &info[5]);
+    fclose(file);
+    if (read != 4) result_callback(RIL_RESULT_ERROR, 1, NULL, 0, callback_param);
+    else result_callback(RIL_RESULT_OK, 1, info, sizeof info, callback_param);
     return 1;
 }
 

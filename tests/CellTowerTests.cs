@@ -2,6 +2,7 @@ namespace DeepCast.Tests {
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Threading.Tasks;
     using DeepCast.Location;
     using DeepCast.Services;
     using PhoneVoyage.Services;
@@ -30,6 +31,17 @@ namespace DeepCast.Tests {
             } finally {
                 manager.Stop();
             }
+        }
+
+        [Fact]
+        public void AFailedQueryOrAnErrorReplyGivesNoTower() {
+            Environment.SetEnvironmentVariable("DEEPCAST_CELL_FILE", null);
+            Task<CellTower> failed = Task.Run(() => CellTowerLocationProvider.GetCellTowerInfo());
+            Assert.True(failed.Wait(10000));
+            Assert.Null(failed.Result);
+
+            Environment.SetEnvironmentVariable("DEEPCAST_CELL_FILE", Path.GetTempFileName());
+            Assert.Null(CellTowerLocationProvider.GetCellTowerInfo());
         }
 
         [Fact]

@@ -15,6 +15,10 @@ namespace DeepCast.Location {
         /// so only one query may run at a time.
         /// </summary>
         private static AutoResetEvent waithandle = new AutoResetEvent(false);
+        // Held here so the delegate the radio calls back isn't collected while it holds it.
+        private static RILRESULTCALLBACK resultCallback = CellDataCallback;
+        private const uint RIL_RESULT_OK = 1;
+        private const int ReplyTimeout = 3000;
 
         [DllImport("ril.dll", EntryPoint = "RIL_Initialize")]
         extern static IntPtr RIL_Initialize(uint dwIndex, RILRESULTCALLBACK pfnResult,
@@ -113,13 +117,16 @@ namespace DeepCast.Location {
 
             // A nonzero result is a failure; returning null leaves no tower until a later tick
             // succeeds.
-            hr = RIL_Initialize(1, CellDataCallback, null, 0, 0, out hRil);
+            hr = RIL_Initialize(1, resultCallback, null, 0, 0, out hRil);
             if (hr != IntPtr.Zero) { return null; }
             hr = RIL_GetCellTowerInfo(hRil);
-            // Blocks until CellDataCallback has copied the reply and set the event.
-            waithandle.WaitOne();
-            // Released only after the reply, since the callback still needs the handle's results.
+            // A failed query (a negative result) or no reply in time leaves no tower; else this
+            // blocks until CellDataCallback has copied the reply and set the event.
+            bool replied = hr.ToInt64() >= 0 && waithandle.WaitOne(ReplyTimeout);
+            // Released only after the reply or the timeout, since the callback still needs the
+            // handle's results.
             RIL_Deinitialize(hRil);
+            if (!replied || _towerDetails == null) { return null; }
 
             // Convert.ToInt32 throws OverflowException for any value above int.MaxValue.
             return new CellTower {
@@ -131,8 +138,12 @@ namespace DeepCast.Location {
         }
 
         public static void CellDataCallback(uint dwCode, IntPtr hrCmdID, IntPtr lpData, uint cbData, uint dwParam) {
-            _towerDetails = new RILCELLTOWERINFO();
-            Marshal.PtrToStructure(lpData, _towerDetails);
+            // An error, or a reply too short for the tower data, leaves no details.
+            _towerDetails = null;
+            if (dwCode == RIL_RESULT_OK && cbData >= Marshal.SizeOf(typeof(RILCELLTOWERINFO))) {
+                _towerDetails = new RILCELLTOWERINFO();
+                Marshal.PtrToStructure(lpData, _towerDetails);
+            }
             waithandle.Set();
         }
     }
