@@ -46,7 +46,10 @@ namespace DeepCast.Tests {
         }
 
         [Fact]
-        public void TinyUrlGivesBackTheLongUrlWhenItCannotBeReached() {
+        public void TinyUrlShortensTheWholeUrlAndGivesItBackWhenItCannotBeReached() {
+            Assert.NotEqual(TinyUrlService.GetTinyUrl("http://maps.google.com/maps?q=1,2&z=11"),
+                TinyUrlService.GetTinyUrl("http://maps.google.com/maps?q=1,2&z=12"));
+
             IWebProxy proxy = WebRequest.DefaultWebProxy;
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1/");
             try {

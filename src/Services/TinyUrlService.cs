@@ -12,7 +12,7 @@ namespace DeepCast.Services {
         /// </summary>
         public static String GetTinyUrl(String url) {
             try {
-                WebRequest request = WebRequest.Create(Tiny_Url_Uri + url);
+                WebRequest request = WebRequest.Create(Tiny_Url_Uri + Uri.EscapeDataString(url));
                 WebResponse response = request.GetResponse();
                 String tinyUrl;
 
