@@ -104,6 +104,8 @@ namespace DeepCast
 
             if (result == DialogResult.OK)
             {
+                // The list is built on _locationThread; wait for it to be done.
+                _locationThread.Join();
                 GeoService service = _geoServices.Where(s => s.Name == "FireEagle").First();
 
                 // The dialog is expected to have saved the switch into Settings. The flag read
@@ -125,6 +127,8 @@ namespace DeepCast
 
             if (result == DialogResult.OK)
             {
+                // The list is built on _locationThread; wait for it to be done.
+                _locationThread.Join();
                 GeoService service = _geoServices.Where(s => s.Name == "Twitter").First();
 
                 if (Settings.TwitterEnabled)
