@@ -42,11 +42,11 @@ namespace DeepCast {
             _service = new FireEagleService();
             // Preset to OK so any close other than Cancel reports OK.
             this.DialogResult = DialogResult.OK;
-	    }
+        }
 
         private void _generateButton_Click(object sender, EventArgs e) {
             Cursor.Current = Cursors.WaitCursor;
-                _service.GetRequestToken();
+            _service.GetRequestToken();
 
             // The user must approve this token in a browser before pressing Finalize.
             _linkLabel.Text = "http://fireeagle.yahoo.net/oauth/authorize?oauth_token=" + _service.OauthToken;
@@ -60,7 +60,7 @@ namespace DeepCast {
 
         private void _authorizeButton_Click(object sender, EventArgs e) {
             Cursor.Current = Cursors.WaitCursor;
-                _service.GetAccessToken();
+            _service.GetAccessToken();
             Cursor.Current = Cursors.Default;
 
             // Saving the secret makes the constructor skip setup next time.
