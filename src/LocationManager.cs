@@ -32,7 +32,7 @@ namespace DeepCast {
             }
         }
 
-        public void Detatch(GeoService service) {
+        public void Detach(GeoService service) {
             lock (_services) {
                 _services.Remove(service);
             }

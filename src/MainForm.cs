@@ -116,7 +116,7 @@ namespace DeepCast
                 }
                 else
                 {
-                    _locationManager.Detatch(service);
+                    _locationManager.Detach(service);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace DeepCast
                 }
                 else
                 {
-                    _locationManager.Detatch(service);
+                    _locationManager.Detach(service);
                 }
             }
         }
