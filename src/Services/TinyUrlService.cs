@@ -14,13 +14,10 @@ namespace DeepCast.Services {
             try {
                 WebRequest request = WebRequest.Create(Tiny_Url_Uri + Uri.EscapeDataString(url));
                 WebResponse response = request.GetResponse();
-                String tinyUrl;
 
                 using (StreamReader reader = new StreamReader(response.GetResponseStream())) {
-                    tinyUrl = reader.ReadToEnd();
+                    return reader.ReadToEnd();
                 }
-
-                return tinyUrl;
             } catch (Exception) {
                 return url;
             }
