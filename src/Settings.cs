@@ -54,7 +54,7 @@ namespace DeepCast
         /// </summary>
         public static void Update()
         {
-            XmlTextWriter writer = new XmlTextWriter(_settingsPath, System.Text.Encoding.UTF8);
+            XmlTextWriter writer = new XmlTextWriter(_settingsPath, Encoding.UTF8);
 
             writer.WriteStartDocument();
             writer.WriteStartElement("configuration");
